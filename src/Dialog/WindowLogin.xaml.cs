@@ -1,0 +1,85 @@
+using patientcount.Resources;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace patientcount.Dialog
+{
+    /// <summary>
+    /// Interaction logic for WindowLogin.xaml
+    /// </summary>
+    public partial class WindowLogin : Window
+    {
+        public WindowLogin()
+        {
+            InitializeComponent();
+            Loaded += WindowLogin_Loaded;
+        }
+        private void WindowLogin_Loaded(object sender, RoutedEventArgs e)
+        {
+            var wdvm = new WindowLoginVM(this);
+            DataContext = wdvm;
+            Loaded -= WindowLogin_Loaded;
+
+        }
+
+        private void PasswordBox_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            if (DataContext != null) ((dynamic)DataContext).Password = ((PasswordBox)sender).Password;
+        }
+    }
+    public class WindowLoginVM : ModelBase
+    {
+        private System.Windows.Window _Wd;
+        public Window Wd { get => _Wd; set => SetProperty(ref _Wd, value, "Wd"); }
+        private string _Usercode;
+        public string Usercode { get => _Usercode; set => SetProperty(ref _Usercode, value, "Usercode"); }
+        private string _Password;
+        public string Password { get => _Password; set => SetProperty(ref _Password, value, "Password"); }
+        private bool _IsLoginForcus;
+        public bool IsLoginForcus { get => _IsLoginForcus; set => SetProperty(ref _IsLoginForcus, value, "IsLoginForcus"); }
+        public ICommand loginCommand => new RelayCommand(obj =>
+        {
+            var apihost = Application.Current.Properties["ApiHost"].ToString();
+            var user = Api115.Gethtml($"http://{apihost}/duoc/login?username={Usercode}&password={tb_user.sha256(Password).ToUpper()}");
+            try
+            {
+                var ltuser = JsonSerializer.Deserialize<List<tb_user>>(user, (JsonSerializerOptions)null);
+                if (ltuser.Count > 0)
+                {
+                    var ss = ltuser.First();
+                    Application.Current.Properties.Add("AccountAdmin", ss.nhanviencode);
+                    Application.Current.Properties.Add("AccountId", ss.nhanvienid);
+                    Application.Current.Properties.Add("AccountCode", ss.nhanviencode);
+                    Application.Current.Properties.Add("AccountName", ss.nhanvienname);
+                    Application.Current.Properties.Add("AccountDepartment", ss.departmentname);
+                    Application.Current.Properties.Add("AccountPhonenumber", ss.nhanvienphone);
+
+                    Wd.Close();
+                }
+                else
+                {
+                    MessageBox.Show("Đăng nhập không thành công");
+                    IsLoginForcus = !IsLoginForcus;
+                }
+
+            }
+            catch
+            {
+                MessageBox.Show("Đăng nhập không thành công");
+                IsLoginForcus = !IsLoginForcus;
+            }
+        }, arg => !string.IsNullOrWhiteSpace(Usercode) || !string.IsNullOrWhiteSpace(Password));
+        public WindowLoginVM(Window _wd)
+        {
+            IsLoginForcus = !IsLoginForcus;
+            Wd = _wd;
+        }
+
+
+    }
+}
