@@ -73,7 +73,7 @@ namespace patientcount.Dialog
                 MessageBox.Show("Đăng nhập không thành công");
                 IsLoginForcus = !IsLoginForcus;
             }
-        }, arg => !string.IsNullOrWhiteSpace(Usercode) || !string.IsNullOrWhiteSpace(Password));
+        }, arg => !string.IsNullOrWhiteSpace(Usercode) && !string.IsNullOrWhiteSpace(Password));
         public WindowLoginVM(Window _wd)
         {
             IsLoginForcus = !IsLoginForcus;

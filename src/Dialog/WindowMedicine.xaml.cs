@@ -9,7 +9,6 @@ using Spire.Doc;
 using patientcount.Controls;
 using Dapper;
 using Npgsql;
-using Spire.Pdf.Graphics;
 using System.Runtime.CompilerServices;
 using System.Drawing.Printing;
 using System.Windows.Controls;
@@ -40,6 +39,11 @@ namespace patientcount.Dialog
             Vm = new WindowMedicineVM();
             DataContext = Vm;
             Loaded -= WindowMedicine_Loaded;
+        }
+
+        private void ButtonSetup_Click(object sender, RoutedEventArgs e)
+        {
+            new WindowSetup { Owner = this }.ShowDialog();
         }
     }
     public class WindowMedicineModel : ModelBase
@@ -129,7 +133,7 @@ namespace patientcount.Dialog
         public ICommand CommandLieuDungFocus => new RelayCommand((obj) =>
         {
             IsLieuDungFocused = !IsLieuDungFocused;
-        }, c => Medicine.soluong > 0);
+        }, c => Medicine?.soluong > 0);
 
         public ICommand CommandLoidanFocused => new RelayCommand((obj) =>
         {

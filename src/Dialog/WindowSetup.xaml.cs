@@ -109,6 +109,7 @@ namespace patientcount.Dialog
         public WindowSetupVM(Window _wd)
         {
             Wd = _wd;
+            Docs = DataContext.tb_report.getAll();
         }
     }
 
