@@ -9,8 +9,9 @@ namespace patientcount.Controls
 {
     /// <summary>
     /// A search box over a list of filter items. As the user types it lists the items whose
-    /// filter(text) is true; Enter picks the item whose enter(text) is true, or the one chosen in
-    /// the list. The pick is SelectedItem.
+    /// filter(text) is true; Enter picks the item whose enter(text) is true (a code typed in full
+    /// or scanned), and Enter or a double click in the list picks the item chosen there. The pick
+    /// is SelectedItem.
     /// </summary>
     public class FilterBox : ContentControl
     {
@@ -58,8 +59,7 @@ namespace patientcount.Controls
         {
             if (e.Key == Key.Enter)
             {
-                var item = ItemsSource?.OfType<filter>().FirstOrDefault(x => x.enter(text.Text));
-                Pick(item ?? (popup.IsOpen ? list.SelectedItem ?? list.Items.Cast<object>().FirstOrDefault() : null));
+                Pick(ItemsSource?.OfType<filter>().FirstOrDefault(x => x.enter(text.Text)));
                 e.Handled = true;
             }
             else if (e.Key == Key.Down && popup.IsOpen)
