@@ -31,6 +31,8 @@ namespace Spire.Pdf
             foreach (var bytes in sources)
                 using (var input = PdfReader.Open(new MemoryStream(bytes), PdfDocumentOpenMode.Import))
                     foreach (var page in input.Pages) output.AddPage(page);
+            // A PDF holds at least one page: a document with none is saved as a blank page.
+            if (output.PageCount == 0) output.AddPage();
             output.Save(stream, false);
         }
 
