@@ -19,13 +19,13 @@ namespace Zen.Barcode
         public Image Draw(string text, int maxBarHeight, int scale)
         {
             var noMargin = new Dictionary<EncodeHintType, object> { { EncodeHintType.MARGIN, 0 } };
-            int modules = new Code128Writer().encode(text, BarcodeFormat.CODE_128, 0, maxBarHeight, noMargin).Width;
+            var modules = new Code128Writer().encode(text, BarcodeFormat.CODE_128, 0, maxBarHeight, noMargin);
             var writer = new BarcodeWriter
             {
                 Format = BarcodeFormat.CODE_128,
-                Options = new EncodingOptions { Width = modules * scale, Height = maxBarHeight, Margin = 0, PureBarcode = true }
+                Options = new EncodingOptions { Width = modules.Width * scale, Height = maxBarHeight, Margin = 0, PureBarcode = true }
             };
-            return writer.Write(text);
+            return writer.Write(modules);
         }
     }
 }
