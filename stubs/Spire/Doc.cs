@@ -17,13 +17,13 @@ namespace Spire.Doc
 
     public class Document
     {
-        MemoryStream data;
         WordprocessingDocument word;
         internal W.Body BodyElement => word.MainDocumentPart.Document.Body;
 
         public void LoadFromStream(Stream stream, FileFormat format)
         {
-            data = new MemoryStream();
+            // The package keeps editing this copy, not the caller's stream.
+            var data = new MemoryStream();
             stream.CopyTo(data);
             word = WordprocessingDocument.Open(data, true);
         }
