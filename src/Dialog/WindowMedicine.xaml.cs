@@ -44,6 +44,9 @@ namespace patientcount.Dialog
         private void ButtonSetup_Click(object sender, RoutedEventArgs e)
         {
             new WindowSetup { Owner = this }.ShowDialog();
+            // A template loaded there is printed with from now on, not only after a restart.
+            Vm.ReportDonThuoc = tb_report.select(1);
+            Vm.ReportDonTuVan = tb_report.select(2);
         }
     }
     public class WindowMedicineModel : ModelBase

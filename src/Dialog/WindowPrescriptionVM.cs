@@ -120,9 +120,13 @@ namespace patientcount.Dialog
                     if (MessageBox.Show($"Bạn muốn xóa!!!", "Chú ý", MessageBoxButton.OKCancel) == MessageBoxResult.Cancel)
                     {
                     }
-                    else
+                    else if (tb_prescription.deletePre(Prescription))
                     {
-                        tb_prescription.deletePre(Prescription);
+                        // The deleted prescription leaves both lists, and its selection and preview go.
+                        Prescriptions = Prescriptions.Where(x => x != Prescription).ToList();
+                        PrescriptionsShow = PrescriptionsShow.Where(x => x != Prescription).ToList();
+                        Prescription = null;
+                        Donthuoc = null;
                     }
 
                 }, (arg) => Prescription != null);
