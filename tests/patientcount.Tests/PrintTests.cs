@@ -15,20 +15,12 @@ namespace patientcount.Tests
     {
         public PrintTests() => Setup.Connect();
 
-        static Paragraph P(params string[] runs) => new Paragraph(runs.Select(t => new Run(new Text(t) { Space = DocumentFormat.OpenXml.SpaceProcessingModeValues.Preserve })));
-
-        // A template holding report 1's placeholders, one of them split over two runs as Word often does.
+        // The prescription sheet's Word template that the project ships, as WindowSetup loads it into report 1.
         static SpireDocument Template()
         {
-            var stream = new MemoryStream();
-            using (var word = WordprocessingDocument.Create(stream, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
-            {
-                word.AddMainDocumentPart().Document = new DocumentFormat.OpenXml.Wordprocessing.Document(new Body(
-                    P("ĐƠN THUỐC [madonthuocquocgia$]"), P("Họ tên: [patient", "name]"), P("Mã BN: [patientcode]"),
-                    P("[barcode]"), P("[medicines]"), P("Lời dặn: [doctornote]"), new SectionProperties()));
-            }
             var document = new SpireDocument();
-            document.LoadFromStream(new MemoryStream(stream.ToArray()), Spire.Doc.FileFormat.Docx);
+            using (var stream = File.OpenRead(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "DonThuoc.docx")))
+                document.LoadFromStream(stream, Spire.Doc.FileFormat.Docx);
             return document;
         }
 
@@ -61,16 +53,19 @@ namespace patientcount.Tests
             {
                 Assert.Empty(new OpenXmlValidator().Validate(word));
                 var body = word.MainDocumentPart.Document.Body;
-                Assert.Equal(new[] { "ĐƠN THUỐC " + Resources.base36.EncryptToBase36((uint)id, 0x12345678, 2000000000), "Họ tên: Lê Văn Cường", "Mã BN: 24000101", "" },
-                    body.Elements<Paragraph>().Take(4).Select(p => p.InnerText));
-                Assert.Single(body.ChildElements[3].Descendants<Drawing>());
+                Assert.Equal(new[] { "ĐƠN THUỐC", "Mã đơn thuốc: " + Resources.base36.EncryptToBase36((uint)id, 0x12345678, 2000000000), "",
+                    "Họ tên: Lê Văn Cường", "Mã BN: 24000101", "Tuổi: 45   Giới tính: Nam", "Địa chỉ: ", "Chẩn đoán: J06 Viêm đường hô hấp trên" },
+                    body.ChildElements.Take(8).Select(p => p.InnerText));
+                Assert.Single(body.ChildElements[2].Descendants<Drawing>());
                 // The table of the type 1 lines stands where [medicines] was, two rows a line.
-                var rows = body.ChildElements[4].Elements<TableRow>().Select(r => r.Elements<TableCell>().Select(c => c.InnerText).ToArray()).ToList();
+                var rows = body.ChildElements[8].Elements<TableRow>().Select(r => r.Elements<TableCell>().Select(c => c.InnerText).ToArray()).ToList();
                 Assert.Equal(4, rows.Count);
                 Assert.Equal(new[] { "1.", "Paracetamol", "10", "viên" }, rows[0]);
                 Assert.Equal("Uống, 2 viên/ngày (Sau ăn)", rows[1][0]);
                 Assert.Equal(new[] { "2.", "Amoxicillin" }, rows[2].Take(2));
-                Assert.Equal("Lời dặn: Uống nhiều nước", body.ChildElements[5].InnerText);
+                Assert.Equal("Lời dặn: Uống nhiều nước", body.ChildElements[9].InnerText);
+                Assert.Matches(@"^Ngày: \d\d/\d\d/\d{4} \d\d:\d\d$", body.ChildElements[10].InnerText);
+                Assert.Equal("Bác sĩ: BS. Nguyễn Văn An", body.ChildElements[11].InnerText);
             }
 
             var sheet = new MemoryStream();
