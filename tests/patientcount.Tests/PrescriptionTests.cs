@@ -9,9 +9,6 @@ namespace patientcount.Tests
     {
         public PrescriptionTests() => Setup.Connect();
 
-        static void Age(int id, string interval) =>
-            Setup.Sql("UPDATE tb_prescription SET prescriptiondate = now() - @interval::interval WHERE prescriptionid = @id", new { id, interval });
-
         [Fact]
         public void SelectPreListsRecentOnesAndOlderOnesWithAType1Line()
         {
@@ -20,8 +17,8 @@ namespace patientcount.Tests
             int oldWithType1 = Setup.Save(doctor, Setup.Line("Paracetamol", 1), Setup.Line("Vitamin C", 2));
             int oldWithout = Setup.Save(doctor, Setup.Line("Vitamin C", 2));
             int anotherDoctors = Setup.Save(Setup.NewId(), Setup.Line("Paracetamol", 1));
-            Age(oldWithType1, "8 days");
-            Age(oldWithout, "8 days");
+            Setup.Age(oldWithType1, "8 days");
+            Setup.Age(oldWithout, "8 days");
             Assert.Equal(new[] { oldWithType1, recent }, tb_prescription.selectPre(doctor).Select(x => x.prescriptionid));
         }
 
@@ -31,7 +28,7 @@ namespace patientcount.Tests
             int id = Setup.Save(Setup.NewId(), Setup.Line("Paracetamol", 1), Setup.Line("Vitamin C", 2), Setup.Line("Amoxicillin", 1));
             Setup.Sql("UPDATE tb_prescriptiondetal SET pd_enable = false WHERE prescriptionid = @id AND pd_itemname = 'Amoxicillin'", new { id });
             Assert.Equal(new[] { "Paracetamol", "Vitamin C" }, tb_prescriptiondetal.selectPreDetal(id).Select(x => x.pd_itemname).OrderBy(x => x));
-            Age(id, "30 hours");
+            Setup.Age(id, "30 hours");
             Assert.Equal(new[] { "Paracetamol" }, tb_prescriptiondetal.selectPreDetal(id).Select(x => x.pd_itemname));
         }
 

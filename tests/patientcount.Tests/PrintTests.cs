@@ -98,7 +98,7 @@ namespace patientcount.Tests
         {
             int doctor = Setup.NewId();
             int id = Setup.Save(doctor, Setup.Line("Paracetamol", 1));
-            Setup.Sql("UPDATE tb_prescription SET prescriptiondate = now() - interval '3 days 20 hours' WHERE prescriptionid = @id", new { id });
+            Setup.Age(id, "3 days 20 hours");
             Assert.Equal(3, tb_prescription.SoluongDays(tb_prescription.selectPre(doctor).Single()));
         }
     }

@@ -41,6 +41,10 @@ namespace patientcount.Tests
             return tb_prescription.insertBill(bill).First().prescriptionid;
         }
 
+        // Moves a saved prescription's date back by the interval, for example "8 days".
+        public static void Age(int id, string interval) =>
+            Sql("UPDATE tb_prescription SET prescriptiondate = now() - @interval::interval WHERE prescriptionid = @id", new { id, interval });
+
         public static void Sql(string sql, object param = null) => Dapper.SqlMapper.Execute(dcBanThuoc.connectDB, sql, param);
     }
 }
