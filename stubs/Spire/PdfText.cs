@@ -32,7 +32,7 @@ namespace Spire.Doc
                         lines.Add(string.Join("  ", row.Elements<W.TableCell>().Select(c => c.InnerText).Where(t => t.Length > 0)));
             }
             var pdf = new PdfDocument();
-            var font = new XFont(MachineFontResolver.Face, 10, XFontStyleEx.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
+            var font = new XFont(MachineFontResolver.Face, 10, XFontStyleEx.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.EmbedCompleteFontFile));
             PdfPage page = pdf.AddPage();
             XGraphics graphics = XGraphics.FromPdfPage(page);
             double y = Margin;
