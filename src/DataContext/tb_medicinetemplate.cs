@@ -83,13 +83,13 @@ namespace patientcount.DataContext
         }
 
         /// <summary>
-        /// Lists the templates visible to an account: those with accountid in
+        /// Lists the enabled templates visible to an account: those with accountid in
         /// medicinetemplateusers, or with no user list at all (null or empty). In the format
         /// string, {{}} comes out as the literal '{}', the empty-array value.
         /// </summary>
         public static IEnumerable<tb_medicinetemplate> selectTemplate(int accountid)
         {
-            var sql = string.Format(@"SELECT * FROM  tb_medicinetemplate WHERE medicinetemplateenable and {0} = ANY(medicinetemplateusers) OR medicinetemplateusers is null or medicinetemplateusers = '{{}}';", accountid);
+            var sql = string.Format(@"SELECT * FROM  tb_medicinetemplate WHERE medicinetemplateenable and ({0} = ANY(medicinetemplateusers) OR medicinetemplateusers is null or medicinetemplateusers = '{{}}');", accountid);
             if(dcBanThuoc.query<tb_medicinetemplate>(sql, out var rt))
             {
                 return rt;

@@ -416,11 +416,11 @@ namespace patientcount.DataContext
             return null;
         }
         /// <summary>
-        /// Lists prescriptions newest first. Returns null if the query fails.
+        /// Lists the enabled prescriptions newest first. Returns null if the query fails.
         /// </summary>
         public static IEnumerable<tb_prescription> selectPre()
         {
-            string sql = "select * from tb_prescription WHERE pr ORDER BY prescriptionid DESC;";
+            string sql = "select * from tb_prescription WHERE prescription_enable ORDER BY prescriptionid DESC;";
             if (dcBanThuoc.query(sql, out IEnumerable<tb_prescription> bills))
                 return bills;
             return null;

@@ -27,7 +27,7 @@ namespace patientcount.Dialog
             {
                 SetProperty(ref _ItemQuantityString, value, "ItemQuantityString");
                 if (double.TryParse(value, out double result)) ItemQuantity = result;
-                else return;
+                else ItemQuantity = 0;
             }
         }
         public double ItemQuantity { get => _ItemQuantity; set => SetProperty(ref _ItemQuantity, value, "ItemQuantity"); }

@@ -45,7 +45,7 @@ namespace patientcount.Dialog
         public ICommand loginCommand => new RelayCommand(obj =>
         {
             var apihost = Application.Current.Properties["ApiHost"].ToString();
-            var user = Api115.Gethtml($"http://{apihost}/duoc/login?username={Usercode}&password={tb_user.sha256(Password).ToUpper()}");
+            var user = Api115.Gethtml($"http://{apihost}/duoc/login?username={Uri.EscapeDataString(Usercode)}&password={tb_user.sha256(Password).ToUpper()}");
             try
             {
                 var ltuser = JsonSerializer.Deserialize<List<tb_user>>(user, (JsonSerializerOptions)null);

@@ -68,7 +68,7 @@ namespace patientcount.Dialog
                     // Picking a row refetches the full record by its patientrecordid and refills
                     // the prescription header.
                     string url = $"http://{ApiHost}/mr/patiid?prid={value.patientrecordid}";
-                    if (Api115.query(url, out List<patientrecord> prs))
+                    if (Api115.query(url, out List<patientrecord> prs) && prs.Any())
                     {
                         LoadApiToMRRecord(prs);
                     }
@@ -145,10 +145,10 @@ namespace patientcount.Dialog
                 }, (arg) =>
                 {
                     // Printing needs at least one medicine, a loaded patient (code above zero) and
-                    // the prescription template.
+                    // both report templates.
                     return Prescription.Medicines.Count > 0 &&
                     Prescription.patientcode > 0 &&
-                    ReportDonThuoc != null;
+                    ReportDonThuoc != null && ReportDonTuVan != null;
                 });
             }
         }
@@ -438,8 +438,8 @@ namespace patientcount.Dialog
                     Medicine = Medicines.Where(x => x.itemcode == PrescriptionDetal.pd_itemcode).First();
                     Medicine.soluongString = PrescriptionDetal.pd_itemquatity.ToString();
                     // With no comma, IndexOf gives -1, so +1 gives 0 and the whole text is kept.
-                    // For "Uống, 2 viên" the result is " 2 viên", with the leading space.
-                    Medicine.lieudung = PrescriptionDetal.dosage.Substring(PrescriptionDetal.dosage.IndexOf(",") + 1);
+                    // For "Uống, 2 viên" the result is "2 viên", without the leading space.
+                    Medicine.lieudung = PrescriptionDetal.dosage.Substring(PrescriptionDetal.dosage.IndexOf(",") + 1).TrimStart();
                     Medicine.itemusermanual = PrescriptionDetal.usermanual;
 
                 }, arg => PrescriptionDetal != null);

@@ -183,8 +183,10 @@ namespace patientcount.Dialog
 
                 }, (arg) =>
                 {
-                    // Printing needs a selected prescription and the prescription template.
-                    return Prescription != null && ReportDonThuoc != null;
+                    // Printing needs a selected prescription, the prescription template and, when
+                    // the consultation sheet is added, the consultation template.
+                    return Prescription != null && ReportDonThuoc != null &&
+                    (ReportDonTuVan != null || tb_prescription.SoluongDays(Prescription) > 1);
                 });
             }
         }

@@ -11,7 +11,7 @@ namespace patientcount.Dialog
     {
         /// <summary>
         /// Shows the given control for preview. With autoprint it prints one copy on the default
-        /// queue from inside the constructor, before the window is ever shown.
+        /// queue once the shown window is laid out, then closes.
         /// </summary>
         public WindowPrinterpriview(UserControl userControl, bool autoprint = false)
         {
@@ -26,15 +26,20 @@ namespace patientcount.Dialog
             var defaultprinter = System.Printing.LocalPrintServer.GetDefaultPrintQueue();
             if (autoprint)
             {
-                var qpr = new System.Windows.Controls.PrintDialog();
-                qpr.PrintQueue = defaultprinter;
-                qpr.PrintTicket.PageMediaSize = new System.Printing.PageMediaSize(conten.Width, conten.Height);
-                qpr.PrintVisual((Visual)conten, "invoice");
+                Loaded += (s, e) =>
+                {
+                    var qpr = new System.Windows.Controls.PrintDialog();
+                    qpr.PrintQueue = defaultprinter;
+                    qpr.PrintTicket.PageMediaSize = new System.Printing.PageMediaSize(conten.Width, conten.Height);
+                    qpr.PrintVisual((Visual)conten, "invoice");
 
-                this.Close();
+                    this.Close();
+                };
             }
 
-            var printerCollection = new System.Printing.LocalPrintServer().GetPrintQueues();
+            var printServer = new System.Printing.LocalPrintServer();
+            Closed += (s, e) => printServer.Dispose();
+            var printerCollection = printServer.GetPrintQueues();
             cbbPrinter.ItemsSource = printerCollection;
 
             // Preselects the default printer by comparing FullName. The queue objects from the two

@@ -12,11 +12,13 @@ namespace patientcount.Resources
         /// </summary>
         public static BitmapImage gre(string input)
         {
-            QRCodeGenerator qrGenerator = new QRCodeGenerator();
-            QRCodeData qrCodeData = qrGenerator.CreateQrCode(string.IsNullOrWhiteSpace(input)? "": input, QRCodeGenerator.ECCLevel.L);
-            QRCode qrCode = new QRCode(qrCodeData);
-
-            return BitmapToImageSource(qrCode.GetGraphic(20));
+            using (QRCodeGenerator qrGenerator = new QRCodeGenerator())
+            using (QRCodeData qrCodeData = qrGenerator.CreateQrCode(string.IsNullOrWhiteSpace(input)? "": input, QRCodeGenerator.ECCLevel.L))
+            using (QRCode qrCode = new QRCode(qrCodeData))
+            using (Bitmap bitmap = qrCode.GetGraphic(20))
+            {
+                return BitmapToImageSource(bitmap);
+            }
         }
         private static BitmapImage BitmapToImageSource(Bitmap bitmap)
         {
@@ -40,11 +42,12 @@ namespace patientcount.Resources
         /// </summary>
         public static Image qrToImage(string input)
         {
-            QRCodeGenerator qrGenerator = new QRCodeGenerator();
-            QRCodeData qrCodeData = qrGenerator.CreateQrCode(string.IsNullOrWhiteSpace(input) ? "" : input, QRCodeGenerator.ECCLevel.L);
-            QRCode qrCode = new QRCode(qrCodeData);
-
-            return qrCode.GetGraphic(20);
+            using (QRCodeGenerator qrGenerator = new QRCodeGenerator())
+            using (QRCodeData qrCodeData = qrGenerator.CreateQrCode(string.IsNullOrWhiteSpace(input) ? "" : input, QRCodeGenerator.ECCLevel.L))
+            using (QRCode qrCode = new QRCode(qrCodeData))
+            {
+                return qrCode.GetGraphic(20);
+            }
         }
     }
 }

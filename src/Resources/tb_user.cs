@@ -19,15 +19,14 @@ namespace patientcount.Resources
         public string listphongchucnang { get; set; }
         public string nhanvienphone { get; set; }
         /// <summary>
-        /// Returns lowercase hex SHA-256, always 64 characters. Input is encoded as ASCII, so any
-        /// non-ASCII character becomes '?' before hashing, and accented Vietnamese strings can
-        /// collide.
+        /// Returns lowercase hex SHA-256, always 64 characters, of the input encoded as UTF-8, so
+        /// accented Vietnamese strings keep their letters.
         /// </summary>
         public static string sha256(string randomString)
         {
             var crypt = new SHA256Managed();
             string hash = String.Empty;
-            byte[] crypto = crypt.ComputeHash(Encoding.ASCII.GetBytes(randomString));
+            byte[] crypto = crypt.ComputeHash(Encoding.UTF8.GetBytes(randomString));
             foreach (byte theByte in crypto)
             {
                 hash += theByte.ToString("x2");

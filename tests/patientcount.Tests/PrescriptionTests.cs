@@ -20,6 +20,7 @@ namespace patientcount.Tests
             Setup.Age(oldWithType1, "8 days");
             Setup.Age(oldWithout, "8 days");
             Assert.Equal(new[] { oldWithType1, recent }, tb_prescription.selectPre(doctor).Select(x => x.prescriptionid));
+            Assert.Contains(anotherDoctors, tb_prescription.selectPre().Select(x => x.prescriptionid));
         }
 
         [Fact]

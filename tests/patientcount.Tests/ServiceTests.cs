@@ -22,6 +22,7 @@ namespace patientcount.Tests
             Assert.Equal(11, user.nhanvienid);
             Assert.Equal("bs01", user.nhanviencode);
             Assert.Empty(Login("bs01", "654321"));
+            Assert.NotEqual(tb_user.sha256("mật123"), tb_user.sha256("mặt123"));
         }
 
         [Fact]

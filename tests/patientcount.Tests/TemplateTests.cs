@@ -43,16 +43,18 @@ namespace patientcount.Tests
         }
 
         [Fact]
-        public void SelectTemplateListsTheAccountsAndSharedTemplatesOnly()
+        public void SelectTemplateListsTheAccountsAndSharedEnabledTemplatesOnly()
         {
             int account = Setup.NewId(), other = Setup.NewId();
             int mine = Insert("Của tôi", new[] { other, account }), shared = Insert("Dùng chung", null), empty = Insert("Không ai", new int[0]);
-            int others = Insert("Của người khác", new[] { other });
+            int others = Insert("Của người khác", new[] { other }), disabled = Insert("Đã tắt", null);
+            Setup.Sql("UPDATE tb_medicinetemplate SET medicinetemplateenable = false WHERE medicinetemplateid = @disabled", new { disabled });
             var ids = tb_medicinetemplate.selectTemplate(account).Select(x => x.medicinetemplateid).ToList();
             Assert.Contains(mine, ids);
             Assert.Contains(shared, ids);
             Assert.Contains(empty, ids);
             Assert.DoesNotContain(others, ids);
+            Assert.DoesNotContain(disabled, ids);
         }
     }
 }
