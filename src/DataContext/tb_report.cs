@@ -200,11 +200,11 @@ namespace patientcount.DataContext
             {
                 if (reports.Any())
                 {
-                    var repost = reports.First();
+                    var report = reports.First();
                     // The rules are loaded by a second query. If that query fails, reportdetals
                     // stays null while the report is still returned.
-                    repost.reportdetals = tb_reportdetal.select(repost.reportid);
-                    return repost;
+                    report.reportdetals = tb_reportdetal.select(report.reportid);
+                    return report;
                 }
             }
             return null;

@@ -45,19 +45,19 @@ namespace patientcount.Dialog
         public ICommand loginCommand => new RelayCommand(obj =>
         {
             var apihost = Application.Current.Properties["ApiHost"].ToString();
-            var user = Api115.Gethtml($"http://{apihost}/duoc/login?username={Uri.EscapeDataString(Usercode)}&password={tb_user.sha256(Password).ToUpper()}");
+            var answer = Api115.Gethtml($"http://{apihost}/duoc/login?username={Uri.EscapeDataString(Usercode)}&password={tb_user.sha256(Password).ToUpper()}");
             try
             {
-                var ltuser = JsonSerializer.Deserialize<List<tb_user>>(user, (JsonSerializerOptions)null);
-                if (ltuser.Count > 0)
+                var users = JsonSerializer.Deserialize<List<tb_user>>(answer, (JsonSerializerOptions)null);
+                if (users.Count > 0)
                 {
-                    var ss = ltuser.First();
-                    Application.Current.Properties.Add("AccountAdmin", ss.nhanviencode);
-                    Application.Current.Properties.Add("AccountId", ss.nhanvienid);
-                    Application.Current.Properties.Add("AccountCode", ss.nhanviencode);
-                    Application.Current.Properties.Add("AccountName", ss.nhanvienname);
-                    Application.Current.Properties.Add("AccountDepartment", ss.departmentname);
-                    Application.Current.Properties.Add("AccountPhonenumber", ss.nhanvienphone);
+                    var account = users.First();
+                    Application.Current.Properties.Add("AccountAdmin", account.nhanviencode);
+                    Application.Current.Properties.Add("AccountId", account.nhanvienid);
+                    Application.Current.Properties.Add("AccountCode", account.nhanviencode);
+                    Application.Current.Properties.Add("AccountName", account.nhanvienname);
+                    Application.Current.Properties.Add("AccountDepartment", account.departmentname);
+                    Application.Current.Properties.Add("AccountPhonenumber", account.nhanvienphone);
 
                     Wd.Close();
                 }

@@ -87,8 +87,8 @@ namespace patientcount.Dialog
                         // The bill is saved before anything is printed. The first returned row
                         // supplies the id that both sheets are filled from. If nothing comes back,
                         // nothing prints and the form is kept.
-                        var a = tb_prescription.insertBill(Prescription);
-                        if (a.Any())
+                        var saved = tb_prescription.insertBill(Prescription);
+                        if (saved.Any())
                         {
                             PdfDocument nDocument = new PdfDocument();
 
@@ -98,7 +98,7 @@ namespace patientcount.Dialog
                                 DonDocument.LoadFromStream(stream, Spire.Doc.FileFormat.Docx);
                                 // donthuoc may return null. The null check below then skips that
                                 // sheet, and the PDF goes out without it.
-                                DonDocument = ModDocument.donthuoc(DonDocument, a.First().prescriptionid, ReportDonThuoc);
+                                DonDocument = ModDocument.donthuoc(DonDocument, saved.First().prescriptionid, ReportDonThuoc);
                             }
                             if (DonDocument != null)
                             {
@@ -116,7 +116,7 @@ namespace patientcount.Dialog
                             using (Stream stream = new MemoryStream(ReportDonTuVan.reportvalue))
                             {
                                 CRDocument.LoadFromStream(stream, Spire.Doc.FileFormat.Docx);
-                                CRDocument = ModDocument.donthuoc(CRDocument, a.First().prescriptionid, ReportDonTuVan);
+                                CRDocument = ModDocument.donthuoc(CRDocument, saved.First().prescriptionid, ReportDonTuVan);
                             }
                             if (CRDocument != null)
                             {
@@ -306,7 +306,7 @@ namespace patientcount.Dialog
         /// <summary>
         /// Adding needs a chosen medicine, a usage manual, a dose and a quantity above zero.
         /// </summary>
-        private bool bm(object arg) => Medicine != null && !string.IsNullOrEmpty(Medicine?.itemusermanual) && !string.IsNullOrEmpty(Medicine?.lieudung) && Medicine?.soluong > 0;
+        private bool CanAddMedicine(object arg) => Medicine != null && !string.IsNullOrEmpty(Medicine?.itemusermanual) && !string.IsNullOrEmpty(Medicine?.lieudung) && Medicine?.soluong > 0;
 
         public ICommand CommandAddMedicine
         {
@@ -356,7 +356,7 @@ namespace patientcount.Dialog
                     Prescription.Medicines.Add(mediItem);
                     Medicine = null;
                     IsItemFocused = !IsItemFocused;
-                }, bm);
+                }, CanAddMedicine);
             }
         }
 
@@ -484,15 +484,15 @@ namespace patientcount.Dialog
             if (Api115.query(url, out IEnumerable<deproom> tmp))
             {
                 // Type 4 rooms are used for inpatients and type 2 rooms otherwise.
-                int _type = noitru ? 4 : 2;
-                rooms = tmp.Where(x => x.dm_roomtypeid == _type);
+                int roomtype = noitru ? 4 : 2;
+                rooms = tmp.Where(x => x.dm_roomtypeid == roomtype);
                 if (rooms.Any())
                 {
                     // Prefers the account's room. If that room is not of the current type, the
                     // first room is used. With no rooms at all, room keeps its previous value.
-                    var _rooms = rooms.Where(x => x.roomid == (int)Application.Current.Properties["Roomid"]);
-                    if (_rooms.Any())
-                        room = _rooms.First();
+                    var accountRooms = rooms.Where(x => x.roomid == (int)Application.Current.Properties["Roomid"]);
+                    if (accountRooms.Any())
+                        room = accountRooms.First();
                     else
                         room = rooms.First();
                 }

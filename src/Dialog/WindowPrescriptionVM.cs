@@ -104,7 +104,7 @@ namespace patientcount.Dialog
                     Donthuoc = new Document.DocDonthuoc();
                     DocDonthuocViewModel _docvm = new DocDonthuocViewModel();
                     _docvm.Bill = Prescription;
-                    _docvm.QRCode = QrCodeGenerator.gre($"NT{Prescription.prescriptionid}");
+                    _docvm.QRCode = QrCodeGenerator.generate($"NT{Prescription.prescriptionid}");
                     Donthuoc.DataContext = _docvm;
                 }
             }

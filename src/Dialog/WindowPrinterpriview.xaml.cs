@@ -28,10 +28,10 @@ namespace patientcount.Dialog
             {
                 Loaded += (s, e) =>
                 {
-                    var qpr = new System.Windows.Controls.PrintDialog();
-                    qpr.PrintQueue = defaultprinter;
-                    qpr.PrintTicket.PageMediaSize = new System.Printing.PageMediaSize(conten.Width, conten.Height);
-                    qpr.PrintVisual((Visual)conten, "invoice");
+                    var printDialog = new System.Windows.Controls.PrintDialog();
+                    printDialog.PrintQueue = defaultprinter;
+                    printDialog.PrintTicket.PageMediaSize = new System.Printing.PageMediaSize(conten.Width, conten.Height);
+                    printDialog.PrintVisual((Visual)conten, "invoice");
 
                     this.Close();
                 };
@@ -46,8 +46,8 @@ namespace patientcount.Dialog
             // print-server calls are separate instances.
             for (int i = 0; i < cbbPrinter.Items.Count; i++)
             {
-                var t = cbbPrinter.Items.GetItemAt(i) as System.Printing.PrintQueue;
-                if (t.FullName == defaultprinter.FullName)
+                var queue = cbbPrinter.Items.GetItemAt(i) as System.Printing.PrintQueue;
+                if (queue.FullName == defaultprinter.FullName)
                 {
                     cbbPrinter.SelectedIndex = i;
                     break;
@@ -74,10 +74,10 @@ namespace patientcount.Dialog
                 // Each copy is sent as its own print job with its own ticket.
                 for (int i = 0; i < sl; i++)
                 {
-                    var qpr = new System.Windows.Controls.PrintDialog();
-                    qpr.PrintQueue = cbbPrinter.SelectedValue as System.Printing.PrintQueue;
-                    qpr.PrintTicket.PageMediaSize = new System.Printing.PageMediaSize(conten.Width, conten.Height);
-                    qpr.PrintVisual((Visual)conten, "invoice");
+                    var printDialog = new System.Windows.Controls.PrintDialog();
+                    printDialog.PrintQueue = cbbPrinter.SelectedValue as System.Printing.PrintQueue;
+                    printDialog.PrintTicket.PageMediaSize = new System.Printing.PageMediaSize(conten.Width, conten.Height);
+                    printDialog.PrintVisual((Visual)conten, "invoice");
                 }
             }
             finally

@@ -10,7 +10,7 @@ namespace patientcount.Resources
         /// Null or whitespace input is encoded as an empty QR code instead of failing. Uses the
         /// lowest error correction level and 20 pixels per module.
         /// </summary>
-        public static BitmapImage gre(string input)
+        public static BitmapImage generate(string input)
         {
             using (QRCodeGenerator qrGenerator = new QRCodeGenerator())
             using (QRCodeData qrCodeData = qrGenerator.CreateQrCode(string.IsNullOrWhiteSpace(input)? "": input, QRCodeGenerator.ECCLevel.L))
@@ -38,7 +38,7 @@ namespace patientcount.Resources
             }
         }
         /// <summary>
-        /// Same encoding as gre, returned as a GDI bitmap.
+        /// Same encoding as generate, returned as a GDI bitmap.
         /// </summary>
         public static Image qrToImage(string input)
         {

@@ -22,11 +22,11 @@ namespace patientcount.Resources
         /// Returns lowercase hex SHA-256, always 64 characters, of the input encoded as UTF-8, so
         /// accented Vietnamese strings keep their letters.
         /// </summary>
-        public static string sha256(string randomString)
+        public static string sha256(string text)
         {
             var crypt = new SHA256Managed();
             string hash = String.Empty;
-            byte[] crypto = crypt.ComputeHash(Encoding.UTF8.GetBytes(randomString));
+            byte[] crypto = crypt.ComputeHash(Encoding.UTF8.GetBytes(text));
             foreach (byte theByte in crypto)
             {
                 hash += theByte.ToString("x2");
