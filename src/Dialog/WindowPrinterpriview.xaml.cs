@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media;
 
 namespace patientcount.Dialog
 {
@@ -31,7 +30,7 @@ namespace patientcount.Dialog
                     var printDialog = new System.Windows.Controls.PrintDialog();
                     printDialog.PrintQueue = defaultprinter;
                     printDialog.PrintTicket.PageMediaSize = new System.Printing.PageMediaSize(conten.Width, conten.Height);
-                    printDialog.PrintVisual((Visual)conten, "invoice");
+                    printDialog.PrintVisual(conten, "invoice");
 
                     this.Close();
                 };
@@ -77,7 +76,7 @@ namespace patientcount.Dialog
                     var printDialog = new System.Windows.Controls.PrintDialog();
                     printDialog.PrintQueue = cbbPrinter.SelectedValue as System.Printing.PrintQueue;
                     printDialog.PrintTicket.PageMediaSize = new System.Printing.PageMediaSize(conten.Width, conten.Height);
-                    printDialog.PrintVisual((Visual)conten, "invoice");
+                    printDialog.PrintVisual(conten, "invoice");
                 }
             }
             finally

@@ -5,8 +5,6 @@ using Spire.Doc.Fields;
 using System.Collections.Generic;
 using System.Linq;
 using Zen.Barcode;
-using System.Collections.Generic;
-using System.Linq;
 using patientcount.DataContext;
 
 namespace patientcount.Resources
