@@ -446,10 +446,7 @@ namespace patientcount.DataContext
         public static bool deletePre(tb_prescription pre)
         {
             string sql = "DELETE FROM tb_prescription WHERE prescriptionid = @prescriptionid;DELETE FROM tb_prescriptiondetal WHERE prescriptionid = @prescriptionid;";
-            if (dcBanThuoc.Execute(sql, new { pre.prescriptionid }))
-                return true;
-            else
-                return false;
+            return dcBanThuoc.Execute(sql, new { pre.prescriptionid });
         }
         /// <summary>
         /// EXTRACT(DAY FROM interval) takes only the day field of the interval, so 3 days 20 hours

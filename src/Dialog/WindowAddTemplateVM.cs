@@ -30,8 +30,7 @@ namespace patientcount.Dialog
                     MessageBox.Show("err");
                 }
                 // The command parameter must be the window, which closes after either outcome.
-                Window window = obj as Window;
-                window.Close();
+                (obj as Window).Close();
             }, (arg) => 
             Meditemp.MeditempDetal.Count > 0);
         }

@@ -34,8 +34,7 @@ namespace patientcount.Dialog
 
         public ICommand CancelItemQuantity => new RelayCommand((obj) =>
         {
-            var wd = obj as Window;
-            wd?.Close();
+            (obj as Window)?.Close();
         }, c => true);
         public ICommand SaveItemQuantity { get; set; }
         public bool CanSaveItemQuantity(Object arg)

@@ -21,8 +21,7 @@ namespace patientcount.Dialog
         }
         private void WindowLogin_Loaded(object sender, RoutedEventArgs e)
         {
-            var wdvm = new WindowLoginVM(this);
-            DataContext = wdvm;
+            DataContext = new WindowLoginVM(this);
             Loaded -= WindowLogin_Loaded;
 
         }
@@ -48,7 +47,7 @@ namespace patientcount.Dialog
             var answer = Api115.Gethtml($"http://{apihost}/duoc/login?username={Uri.EscapeDataString(Usercode)}&password={tb_user.sha256(Password).ToUpper()}");
             try
             {
-                var users = JsonSerializer.Deserialize<List<tb_user>>(answer, (JsonSerializerOptions)null);
+                var users = JsonSerializer.Deserialize<List<tb_user>>(answer);
                 if (users.Count > 0)
                 {
                     var account = users.First();

@@ -105,8 +105,7 @@ namespace patientcount.Dialog
                                 using (MemoryStream stream = new MemoryStream())
                                 {
                                     DonDocument.SaveToStream(stream, Spire.Doc.FileFormat.PDF);
-                                    var bytes = stream.ToArray();
-                                    nDocument.AppendPage(new PdfDocument(bytes));
+                                    nDocument.AppendPage(new PdfDocument(stream.ToArray()));
                                 }
                             }
 
@@ -123,14 +122,12 @@ namespace patientcount.Dialog
                                 using (MemoryStream stream = new MemoryStream())
                                 {
                                     CRDocument.SaveToStream(stream, Spire.Doc.FileFormat.PDF);
-                                    var bytes = stream.ToArray();
-                                    nDocument.AppendPage(new PdfDocument(bytes));
+                                    nDocument.AppendPage(new PdfDocument(stream.ToArray()));
                                 }
                             }
 
 
-                            WindowDocumentViewer wd = new WindowDocumentViewer(nDocument);
-                            wd.ShowDialog();
+                            new WindowDocumentViewer(nDocument).ShowDialog();
                             // Runs only after the viewer closes. A blank prescription then
                             // replaces the saved one, so a second print does not save the same
                             // items again.
@@ -386,10 +383,9 @@ namespace patientcount.Dialog
 
                     vm.CommandSelectTemp = new RelayCommand(obj2 =>
                     {
-                        ObservableCollection<tb_medicinetemplatedetal> meds = vm.Meditemp.MeditempDetal;
                         // Choosing a template replaces the whole list instead of merging into it.
                         Prescription.Medicines = new ObservableCollection<tb_prescriptiondetal>();
-                        foreach (tb_medicinetemplatedetal item in meds)
+                        foreach (tb_medicinetemplatedetal item in vm.Meditemp.MeditempDetal)
                         {
                             Prescription.Medicines.Add(new tb_prescriptiondetal()
                             {
@@ -405,8 +401,7 @@ namespace patientcount.Dialog
 
                         // Closes only if the command parameter is the Window. Otherwise the dialog
                         // stays open.
-                        Window wd = obj2 as Window;
-                        wd?.Close();
+                        (obj2 as Window)?.Close();
                     }, vm.CanSelectTemp);
                     w.DataContext = vm;
                     w.Topmost = true;

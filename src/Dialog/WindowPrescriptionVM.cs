@@ -154,8 +154,7 @@ namespace patientcount.Dialog
                         using (MemoryStream stream = new MemoryStream())
                         {
                             DonDocument.SaveToStream(stream, Spire.Doc.FileFormat.PDF);
-                            var bytes = stream.ToArray();
-                            nDocument.AppendPage(new PdfDocument(bytes));
+                            nDocument.AppendPage(new PdfDocument(stream.ToArray()));
                         }
                     }
 
@@ -173,13 +172,11 @@ namespace patientcount.Dialog
                             using (MemoryStream stream = new MemoryStream())
                             {
                                 CRDocument.SaveToStream(stream, Spire.Doc.FileFormat.PDF);
-                                var bytes = stream.ToArray();
-                                nDocument.AppendPage(new PdfDocument(bytes));
+                                nDocument.AppendPage(new PdfDocument(stream.ToArray()));
                             }
                         }
                     }
-                    WindowDocumentViewer wd = new WindowDocumentViewer(nDocument);
-                    wd.ShowDialog();
+                    new WindowDocumentViewer(nDocument).ShowDialog();
 
                 }, (arg) =>
                 {
