@@ -36,7 +36,7 @@ namespace patientcount.Dialog
         }
 
         private deproom _room;
-        public deproom room
+        public new deproom room
         {
             get => _room;
             set
