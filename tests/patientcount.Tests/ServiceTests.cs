@@ -13,7 +13,7 @@ namespace patientcount.Tests
         static readonly string host = Setup.ApiHost;
 
         static List<tb_user> Login(string user, string password) => JsonSerializer.Deserialize<List<tb_user>>(
-            Api115.Gethtml($"http://{host}/duoc/login?username={user}&password={tb_user.sha256(password).ToUpper()}"), (JsonSerializerOptions)null);
+            Api115.Gethtml($"http://{host}/duoc/login?username={System.Uri.EscapeDataString(user)}&password={tb_user.sha256(password).ToUpper()}"));
 
         [Fact]
         public void SignInGivesTheUserOnlyForTheRightPassword()
